@@ -62,7 +62,7 @@ public class SpawnYarn : MonoBehaviour {
 
 
 		vertices [1] = projectToSurface (new Vector2 (x + Mathf.Cos (angle) * r, z + Mathf.Sin (angle) * r));
-		if (numSectors > 2) {
+		if (numSectors >= 2) {
 			for (int i = 2; i < vertices.Length; i++) {
 				float d = angle;
 				r = Random.Range (minSectorLength, maxSectorLength);

@@ -130,7 +130,7 @@ public class Yarn : MonoBehaviour {
 			}
 		}
 		// When a carried strand's head nears the ball, coiling starts.
-		if (!unmoved && !coiled && Vector3.Distance (positions [0], ball.transform.position) < dropoffDistance) {
+		if (!unmoved && !coiled && !coiling && Vector3.Distance (positions [0], ball.transform.position) < dropoffDistance) {
 			flyTo (ball.transform);
 			coiling = true;
 		}
