@@ -28,6 +28,8 @@ public class endGame : MonoBehaviour {
 
 	bool ended;
 
+	bool endingStarted;
+
 	void Update() {
 		// Reveals the goal mesh once enough yarn is gathered.
 		if (ball.totalLength >= minLength && !ended) {
@@ -43,8 +45,10 @@ public class endGame : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider other) {
-		// Needs a Player-tagged collider, enough yarn, and a trigger collider on this object.
-		if (!ended && other.gameObject.tag == "Player" && ball.totalLength >= minLength) {
+		// Needs a Player-tagged collider, enough yarn, and a trigger collider on this object. Walking
+		// in again while the ending runs starts no second one.
+		if (!ended && !endingStarted && other.gameObject.tag == "Player" && ball.totalLength >= minLength) {
+			endingStarted = true;
 			StartCoroutine (ending ());
 		}
 	}
