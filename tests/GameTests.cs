@@ -23,6 +23,12 @@ public class GameTests {
 		}
 	}
 
+	void RunUntil (System.Func<bool> done, int most) {
+		for (int i = 0; i < most && !done (); i++) {
+			Engine.Step ();
+		}
+	}
+
 	List<Yarn> Wound () {
 		List<Yarn> strands = new List<Yarn> ();
 		foreach (Transform child in scene.ball.transform) {
@@ -31,12 +37,6 @@ public class GameTests {
 			}
 		}
 		return strands;
-	}
-
-	void RunUntil (System.Func<bool> done, int most) {
-		for (int i = 0; i < most && !done (); i++) {
-			Engine.Step ();
-		}
 	}
 
 	List<Yarn> Loose () { return Object.FindObjectsOfType<Yarn> ().FindAll (y => !y.coiled); }
