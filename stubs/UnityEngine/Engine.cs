@@ -54,18 +54,10 @@ namespace UnityEngine {
 					}
 				}
 			}
-			foreach (MonoBehaviour b in Behaviours (true)) {
-				if (Live (b)) {
-					Send (b, "FixedUpdate");
-				}
-			}
+			Broadcast ("FixedUpdate");
 			Triggers ();
 			Resume (true);
-			foreach (MonoBehaviour b in Behaviours (true)) {
-				if (Live (b)) {
-					Send (b, "Update");
-				}
-			}
+			Broadcast ("Update");
 			Resume (false);
 			steps++;
 			Time.time = (float)(steps * (double)fixedDeltaTime);
@@ -74,13 +66,17 @@ namespace UnityEngine {
 		static bool Live (MonoBehaviour b) { return b.enabled && b.gameObject.inScene && b.gameObject.activeInHierarchy; }
 
 		static List<MonoBehaviour> Behaviours (bool started) {
-			List<MonoBehaviour> found = new List<MonoBehaviour> ();
-			foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour> ()) {
-				if (b.enabled && b.started == started) {
-					found.Add (b);
+			return Object.FindObjectsOfType<MonoBehaviour> ().FindAll (b => b.enabled && b.started == started);
+		}
+
+		/// <summary>Sends the message to the started behaviours that are still live when their turn
+		/// comes.</summary>
+		static void Broadcast (string message) {
+			foreach (MonoBehaviour b in Behaviours (true)) {
+				if (Live (b)) {
+					Send (b, message);
 				}
 			}
-			return found;
 		}
 
 		/// <summary>Messages are found by name, public or not.</summary>
