@@ -99,12 +99,13 @@ public class Yarn : MonoBehaviour {
 			updateLength ();
 		} else if (coiling) {
 			// Keeps the strand flying until the tail reaches the ball. addYarn then rebuilds its
-			// points.
+			// points, and flying stops so the coil is left as laid.
 			flying = true;
 			if (Vector3.Distance (positions [positions.Count - 1], destination.position) < 0.1f) {
 				ball.addYarn (this);
 				coiled = true;
 				coiling = false;
+				flying = false;
 			}
 		} else if (!coiled) {
 			dest = destination.position;

@@ -129,6 +129,9 @@ public class GameTests {
 		Assert.True (strand.coiled);
 		Assert.Contains (strand, Wound ());
 		Assert.Equal (radius + ((length / 20) / radius) * .01f, ball.radius, 4);
+		// The wound strand keeps the coil addYarn laid: every point on the ball's radius.
+		Run (2);
+		strand.positions.ForEach (p => Assert.Equal (ball.radius, Vector3.Distance (p, Vector3.zero), 4));
 		Assert.Equal (total + strand.length, ball.totalLength, 3);
 		Assert.True (far.unmoved);
 		Assert.Equal (farEnd, far.positions [0]);
