@@ -60,8 +60,9 @@ public class idle : MonoBehaviour {
 		if (!spin && !wiggle) {
 			Vector3 rot = transform.rotation.eulerAngles;
 			rot.x = decay (rot.x);
-			// Yaw settles toward 214, the resting heading, rather than 0.
-			rot.y = decay (rot.y - 214) + 214;
+			// Yaw settles toward 214, the resting heading, rather than 0. The offset from it is
+			// wrapped into 0–360, the range decay reads, so yaw below 214 eases too.
+			rot.y = decay ((rot.y - 214 + 360) % 360) + 214;
 			rot.z = decay (rot.z);
 			transform.rotation = Quaternion.Euler (rot);
 		}
