@@ -42,7 +42,7 @@ public class SpawnYarn : MonoBehaviour {
 	}
 
 	public void generateYarn(float x, float z) {
-		GameObject yarn = (GameObject) Instantiate (yarnPrefab, Vector3.zero, Quaternion.identity);
+		GameObject yarn = Instantiate (yarnPrefab, Vector3.zero, Quaternion.identity);
 		Yarn script = yarn.GetComponent<Yarn> ();
 		LineRenderer lRender = yarn.GetComponent<LineRenderer> ();
 		lRender.material = colors [Random.Range (0, colors.Length)];
@@ -64,11 +64,10 @@ public class SpawnYarn : MonoBehaviour {
 		vertices [1] = projectToSurface (new Vector2 (x + Mathf.Cos (angle) * r, z + Mathf.Sin (angle) * r));
 		if (numSectors >= 2) {
 			for (int i = 2; i < vertices.Length; i++) {
-				float d = angle;
 				r = Random.Range (minSectorLength, maxSectorLength);
 				// Each heading drifts at most maxHorizontalTilt radians from the last, so strands
 				// bend gently.
-				angle = Random.Range (d - maxHorizontalTilt, d + maxHorizontalTilt);
+				angle = Random.Range (angle - maxHorizontalTilt, angle + maxHorizontalTilt);
 				vertices [i] = projectToSurface (new Vector2 (vertices [i - 1].x + Mathf.Cos (angle) * r, vertices [i - 1].z + Mathf.Sin (angle) * r));
 			}
 		}
