@@ -92,32 +92,32 @@ public class endGame : MonoBehaviour {
 		player.transform.rotation = Quaternion.identity;
 		player.transform.position = new Vector3 (transform.position.x, .7f, transform.position.z);
 
-		// unyarn is the surplus above minLength. Strands are dropped from the last child backward
+		// surplus is the yarn above minLength. Strands are dropped from the last child backward
 		// until the running total reaches it.
-		float unyarn = ball.totalLength - minLength;
+		float surplus = ball.totalLength - minLength;
 		float traversed = ball.totalLength;
 
 
 		// The ball's children must be exactly one Shade object plus Yarn strands.
-		Transform[] bolas = new Transform[ball.transform.childCount - 1];
+		Transform[] strands = new Transform[ball.transform.childCount - 1];
 		int i = 0;
 		foreach (Transform child in ball.transform) {
 			if (child.name == "Shade") {
 				continue;
 			}
-			bolas[i++] = child;
+			strands[i++] = child;
 		}
 
 		// Restarts at 0.1 and replays addYarn's growth formula over the kept strands.
 		float radius = .1f;
 
-		for (i = bolas.Length - 1; i >= 0; i--) {
-			if (traversed > unyarn) {
-				traversed -= bolas [i].GetComponent<Yarn> ().length;
-				DestroyImmediate(bolas [i].gameObject);
-				bolas[i] = null;
+		for (i = strands.Length - 1; i >= 0; i--) {
+			if (traversed > surplus) {
+				traversed -= strands [i].GetComponent<Yarn> ().length;
+				DestroyImmediate(strands [i].gameObject);
+				strands[i] = null;
 			} else {
-				float curlength = bolas [i].GetComponent<Yarn> ().length;
+				float curlength = strands [i].GetComponent<Yarn> ().length;
 				radius += ((curlength / ball.stringDivisions) / radius) * .01f;
 			}
 		}

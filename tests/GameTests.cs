@@ -217,7 +217,7 @@ public class GameTests {
 		Run (2);
 		Assert.Equal (0, overlay.color.a);
 		List<Yarn> before = Wound ();
-		float unyarn = ball.totalLength - goal.minLength;
+		float surplus = ball.totalLength - goal.minLength;
 		player.position = new Vector3 (10, 0.7f, 10);
 		RunUntil (() => !scene.textChanger.activeSelf, 600);
 		float end = Time.time;
@@ -234,7 +234,7 @@ public class GameTests {
 			keptLength += kept [i].length;
 			radius += ((kept [i].length / ball.stringDivisions) / radius) * .01f;
 		}
-		Assert.InRange (unyarn - keptLength, 0, before [kept.Count].length);
+		Assert.InRange (surplus - keptLength, 0, before [kept.Count].length);
 		Assert.Equal (radius, ball.radius, 5);
 		Assert.Equal (12, scene.rainbow.transform.childCount);
 		int index = 0;
