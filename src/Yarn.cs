@@ -12,7 +12,7 @@ public class Yarn : MonoBehaviour {
 	public List<Vector3> positions;
 	public LineRenderer lineRenderer;
 
-	public GameObject harvestButton;
+	public GameObject player;
 	public BallController ball;
 
 	public float speed;
@@ -34,7 +34,7 @@ public class Yarn : MonoBehaviour {
 	public void Start () {
 		lineRenderer = gameObject.GetComponent<LineRenderer> ();
 		// Pickup follows whatever is tagged Player. The ball must carry the Ball tag.
-		harvestButton = GameObject.FindWithTag ("Player");
+		player = GameObject.FindWithTag ("Player");
 		ball = GameObject.FindWithTag ("Ball").GetComponent<BallController> ();
 
 		updateLength ();
@@ -126,8 +126,8 @@ public class Yarn : MonoBehaviour {
 	public void Update() {
 		if (unmoved) {
 			// Either end within pickupDistance starts the pickup.
-			if (Vector3.Distance (positions [0], harvestButton.transform.position) < pickupDistance || Vector3.Distance (positions [positions.Count - 1], harvestButton.transform.position) < pickupDistance) {
-				flyTo (harvestButton.transform);
+			if (Vector3.Distance (positions [0], player.transform.position) < pickupDistance || Vector3.Distance (positions [positions.Count - 1], player.transform.position) < pickupDistance) {
+				flyTo (player.transform);
 			}
 		}
 		// When a carried strand's head nears the ball, coiling starts.
