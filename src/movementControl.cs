@@ -41,12 +41,7 @@ public class movementControl : MonoBehaviour {
 		adj = transform.rotation * adj;
 
 		// Moves the transform directly, axis × speed per fixed step, without physics.
-		Vector3 tmp = this.transform.position;
-		tmp.x += adj.x;
-		tmp.y += adj.y;
-		tmp.z += adj.z;
-
-		this.transform.position = tmp;
+		transform.position += adj;
 
 		if (moving) {
 			if (waddleDir) {
